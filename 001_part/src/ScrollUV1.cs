@@ -5,6 +5,11 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class ScrollUV1 : MonoBehaviour {
+    public float scrollSpeed_X;
+    public float scrollSpeed_Y;
+    public float scrollSpeed_Z;
+    // 1 sets a three-value offset, any other value a two-value one.
+    public int z;
     public ScrollUV1() {
         scrollSpeed_X = 0.5f;
         scrollSpeed_Y = 0.5f;
