@@ -471,6 +471,7 @@ public class controls : MonoBehaviour {
                 camTop.enabled = false;
                 camMain.enabled = true;
             }
+            objSMCam.changeCamera();
         }
     }
     public void AllSoundOFF() {
