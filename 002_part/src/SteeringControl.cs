@@ -231,9 +231,7 @@ public class SteeringControl : MonoBehaviour{
 		float minY, maxY;
 		minY = maxY = points[0].y;
 		
-		// The scan stops before the last corner, so points[7] only counts when it is the first
-		// value compared.
-		for (int i = 0; i < points.Length -1; i++) {
+		for (int i = 0; i < points.Length; i++) {
 			if (points[i].x < minX) {
 				minX = points[i].x;
 			} else if (points[i].x > maxX) {

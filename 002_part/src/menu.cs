@@ -541,11 +541,11 @@ public enum screenStatus
 
 
     /// <summary>
-    /// The incoming page slides to x 0 in world space, since "islocal" is not set here.
+    /// The incoming page slides to local x 0, in front of the camera.
     /// </summary>
     void showNextPage(int pageNo)
     {
-        iTween.MoveTo(levelPages[pageNo], iTween.Hash("x", 0, "time", .2f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
+        iTween.MoveTo(levelPages[pageNo], iTween.Hash("x", 0, "time", .2f, "islocal", true, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
         setNextPrevBtns(pageNo);
     }
 
