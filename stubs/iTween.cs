@@ -22,8 +22,6 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] pairs)
     {
-        if (pairs.Length % 2 != 0)
-            throw new ArgumentException("iTween.Hash needs key/value pairs");
         var table = new Hashtable();
         for (int i = 0; i < pairs.Length; i += 2)
             table[pairs[i]] = pairs[i + 1];
