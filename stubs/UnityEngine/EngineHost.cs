@@ -49,10 +49,7 @@ namespace UnityEngine
         /// <summary>Back to a fresh start: no scene, no saved prefs, time at zero.</summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
-            objects.Clear();
-            coroutines.Clear();
-            destroys.Clear();
+            ClearScene();
             templates.Clear();
             pendingScene = CurrentScene = null;
             quitRequested = false;
@@ -93,6 +90,15 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        /// <summary>Destroys the scene's objects with their coroutines and pending destroys.</summary>
+        static void ClearScene()
+        {
+            foreach (var go in objects) go.destroyed = true;
+            objects.Clear();
+            coroutines.Clear();
+            destroys.Clear();
+        }
+
         static List<MonoBehaviour> Live() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
@@ -100,10 +106,7 @@ namespace UnityEngine
         {
             string name = pendingScene;
             pendingScene = null;
-            foreach (var go in objects) go.destroyed = true;
-            objects.Clear();
-            coroutines.Clear();
-            destroys.Clear();
+            ClearScene();
             if (!scenes.TryGetValue(name, out var build))
             {
                 Console.WriteLine("[scene] no scene named " + name);
