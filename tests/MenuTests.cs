@@ -79,6 +79,8 @@ public class MenuTests
         Fresh("wait 1.1", "key Space");
         Assert.Equal("(none)", Pref("level0player0locked"));
         Assert.Equal("(none)", Pref("GameSound"));
+        Play("keydown Space", "tap btnSound", "keyup Space");
+        Assert.Equal("0", Pref("GameSound"));
     }
 
     [Fact]

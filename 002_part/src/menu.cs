@@ -166,8 +166,8 @@ public enum screenStatus
             Common.Show_Popup(popupGE);
         }
 
-        // Space wipes every saved pref, including the lock table and the sound setting.
-        if (Input.GetKey(KeyCode.Space))
+        // A Space press wipes every saved pref, including the lock table and the sound setting.
+        if (Input.GetKeyDown(KeyCode.Space))
             PlayerPrefs.DeleteAll();
     }
 
