@@ -155,6 +155,7 @@ public class gameplay : MonoBehaviour
         }
         else if (name == "btnLFRestart")
         {
+            Common.EnableColliders(true, objControls.allColliders);
             popupLoading.SetActive(true);
 
             SceneManager.LoadScene("gameplay");
