@@ -85,14 +85,18 @@ public class GameplayTests
     [Fact]
     public void PauseButtonPKeyAndBackgroundOpenSettingsThatResumeOrLeave()
     {
-        Drive(0, 0, "keydown UpArrow", "wait 0.3", "tap btnPause");
+        Drive(0, 0, "tap btnGearBox", "keydown UpArrow", "wait 0.3", "tap btnPause");
         var truck = Find("Player0").transform;
+        var reverse = Get<controls>("controlsUI").auTruckReverse;
         float z = truck.position.z;
         Assert.True(Active("popupSettings"));
         Assert.Equal(0, Time.timeScale);
         Play("wait 0.3");
         Assert.Equal(z, truck.position.z);
-        Play("tap btnResume", "keyup UpArrow");
+        Assert.False(reverse.isPlaying);
+        Play("tap btnResume");
+        Assert.True(reverse.isPlaying);
+        Play("keyup UpArrow");
         Assert.False(Active("popupSettings"));
         Assert.Equal(1, Time.timeScale);
         Play("key P");

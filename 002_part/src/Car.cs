@@ -24,6 +24,10 @@ public class Car : MonoBehaviour
 
     void Update()
     {
+        if (gameplay.isPaused || gameplay.isGameStopped)
+        {
+            return;
+        }
         bool isReversing = objControls.isAccelerate && !controls.isGearFwd;
         if (objControls.isAccelerate)
         {

@@ -480,7 +480,7 @@ public class controls : MonoBehaviour {
     }
     public void AllSoundOn() {
         objCar.GetComponent<AudioSource>().Play();
-            if (auTruckReverse.isPlaying) {
+            if (isAccelerate && !isGearFwd) {
             auTruckReverse.Play();
         }
     }
